@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class Enable : MonoBehaviour{
+
+	public GameObject toEnable;
+	public int points;
+	public bool clearParent; //should object that disributes to be set to null?
+
+	public virtual void CallEnable(){
+		PointTextManager.instance.DispatchText(points, 1);
+		toEnable.SetActive(true);
+		if(clearParent){
+			Transform transform = toEnable.transform;
+			// Reparenting changes localScale to keep world scale, so the original local scale is
+			// restored afterwards.
+			Vector3 localScale = transform.localScale;
+			toEnable.transform.parent = this.transform.parent;
+			transform.localScale = localScale; 
+		}
+		Destroy(gameObject);
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the LocalizableText behaviour unchanged.
+/// </summary>
+public class LocalizedGameText : LocalizableText
+{
+}
