@@ -11,7 +11,7 @@ public class ArcadeLevel : MonoBehaviour
 {
     public static ArcadeLevel instance;
     public LayerMask wallCheckMask;
-    public Helicopter helicopter;
+    public AirStrike helicopter;
     public Text waveText;
     public Animator waveSlideAnimator;
     public AudioClip newWaveClip;

@@ -31,7 +31,7 @@ public class Explosion : MonoBehaviour{
     private void OnEnable(){
         hashs = new HashSet<int>();
         if(myTransform == null){
-            myTransform = transform;
+            myTransform = this.transform;
         }
         // Rotation is reset to identity whatever the spawn orientation.
         myTransform.rotation = Quaternion.Euler(0, 0, 0);
