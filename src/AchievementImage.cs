@@ -17,5 +17,7 @@ public class AchievementImage : MonoBehaviour
 
     void OnEnable()
     {
+        // Unlocked achievements show white; locked ones keep the editor colour.
+        image.color = Steam.instance.IsAchievementUnlocked(ID) ? Color.white : locked;
     }
 }

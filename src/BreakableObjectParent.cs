@@ -79,9 +79,9 @@ public class BreakableObjectParent : MonoBehaviour
         {
             foreach (Rigidbody rb in brokenRigidbodies)
             {
-                // Every piece gets the intact object's last linear velocity. Angular velocity is
-                // not carried over.
+                // Every piece gets the intact object's last linear and angular velocity.
                 rb.velocity = intactObject.previousVelocity;
+                rb.angularVelocity = intactObject.previousAngularVelocity;
             }
         }
     }

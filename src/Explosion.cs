@@ -111,9 +111,9 @@ public class Explosion : MonoBehaviour{
                     }
                     continue;
                 }else if(collObj.CompareTag("Player")){
-                    // With radius 30 and maxPlayerDamage 100, a hit 15 units away costs 50; one 3
-                    // units away costs 10, raised to 20.
-                    float distance = Vector3.Distance(transform, Player.Transform.position) / radius * maxPlayerDamage;
+                    // Nearer hits cost more: with radius 30 and maxPlayerDamage 100, a hit 3 units
+                    // away costs 90, one 15 units away 50, and one 24 or more units away 20.
+                    float distance = (1 - Vector3.Distance(transform, Player.Transform.position) / radius) * maxPlayerDamage;
                     Player.Health -= Mathf.Max(distance, 20);
                     continue;
                 }

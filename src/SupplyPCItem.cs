@@ -9,6 +9,7 @@ public class SupplyPCItem : PCItem
 	protected Color lockedColor;
 	protected Sprite lockedSprite;
 	protected bool locked;
+	public int cooldown;
 
 	public override void Start()
 	{
@@ -17,6 +18,25 @@ public class SupplyPCItem : PCItem
 		lockedSprite = image.sprite;
 
 		base.Start();
+	}
+
+	/// <summary>
+	/// Refused while locked or short of money. Otherwise the price is paid, every supply locks for
+	/// cooldown seconds and the helicopter drops the item.
+	/// </summary>
+	public override void Buy()
+	{
+		if(locked || ArcadeLevel.instance.Money < price)
+		{
+			PC.instance.PlayErrorSound();
+			return;
+		}
+
+		ArcadeLevel.instance.Money -= price;
+
+		PC.instance.PlaySupplySound();
+		PC.instance.SupplyPurchased(cooldown);
+		AirStrike.instance.StartSupplying(itemPrefab);
 	}
 
 	public void Lock()

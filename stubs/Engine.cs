@@ -473,7 +473,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)
@@ -492,7 +492,7 @@ namespace UnityEngine
                     return copy;
             }
             Type type = value.GetType();
-            if (type.IsClass && type.IsSerializable && !(value is string) && !(value is Delegate))
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute)) && !(value is string) && !(value is Delegate))
             {
                 object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 CopyFields(value, copy, type, map);

@@ -14,8 +14,14 @@ namespace UnityEngine
     {
         /// <summary>Host-set: the folder of the game's files; StreamingAssets lies in it.</summary>
         public static string dataPath { get; set; } = AppContext.BaseDirectory;
-        /// <summary>Host-set: the folder where saved files go.</summary>
-        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-persistent");
+        static string savePath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "unity-persistent")).FullName;
+
+        /// <summary>Host-set: the folder where saved files go; it is made when set.</summary>
+        public static string persistentDataPath
+        {
+            get => savePath;
+            set => Directory.CreateDirectory(savePath = value);
+        }
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
