@@ -48,6 +48,7 @@ public static class Scenes
         new GameObject("Steam").AddComponent<Steam>();
         GameObject achievements = new GameObject("AchievementManager");
         achievements.AddComponent<Animator>().enabled = false;
+        achievements.AddComponent<AchievementManager>();
         Child("Name", achievements).AddComponent<Text>();
         // The intro is a blank placeholder clip of three seconds.
         new GameObject("Intro").AddComponent<VideoPlayer>().clip = new VideoClip("intro", 3, 90);

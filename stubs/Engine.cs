@@ -215,6 +215,11 @@ namespace UnityEngine
         /// <summary>Clears the whole world and the engine's static state, for a fresh start.</summary>
         public static void Reset()
         {
+            foreach (GameObject g in objects)
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             pendingScene = null; pendingLoad = null; building = 0; Errors.Clear(); HasQuit = false;
             Time.Reset(); Input.Reset(); SceneManager.Reset(); PlayerPrefs.Reset(); Settings.Reset();
@@ -558,13 +563,6 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static void Loaded(string scene) => sceneLoaded?.Invoke(new Scene { name = scene }, LoadSceneMode.Single);
-
-        /// <summary>The host opens a scene by name: the active scene changes and sceneLoaded builds it.</summary>
-        public static void Open(string sceneName)
-        {
-            LoadScene(sceneName);
-            Engine.Step(0);
-        }
 
         internal static void Reset()
         {
