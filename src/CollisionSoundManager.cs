@@ -56,6 +56,8 @@ public class CollisionSoundManager : MonoBehaviour
         if (allowGrowth)
         {
             CollisionSound newAudioSource = Instantiate(collisionSoundPrefab, transform).GetComponent<CollisionSound>();
+            // Inactive like the reserved ones, so activating it in PlaySound starts the clip.
+            newAudioSource.gameObject.SetActive(false);
             collisionSounds.Add(newAudioSource);
             return newAudioSource;
         }
