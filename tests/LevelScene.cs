@@ -125,8 +125,12 @@ public abstract class LevelScene : GameTest
         GameObject hips = Body("Hips", tag, 11, npc);
         foreach (string bone in new[] { "Head", "LeftFoot", "RightFoot" })
             Child(bone, hips);
+        hips.transform.GetChild(0).gameObject.AddComponent<AudioSource>().playOnAwake = false;
         npc.AddComponent<Ragdoll>();
-        return npc.AddComponent<T>();
+        T character = npc.AddComponent<T>();
+        if (character is NPCTarget target)
+            (target.material, target.rewardOnDeath) = (new Material(), 50);
+        return character;
     }
 
     protected static GameObject Hips(NPC npc) => npc.transform.Find("Hips").gameObject;
