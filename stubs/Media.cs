@@ -93,24 +93,23 @@ namespace UnityEngine
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
-    /// <summary>Alive while playing and for its particles' lifetime after it stops.</summary>
+    /// <summary>Emits for its duration (or until stopped, when it loops); alive until its last particles' lifetime has passed.</summary>
     public class ParticleSystem : Behaviour
     {
         public bool playOnAwake = true;
+        public bool loop;
+        public float duration = 1;
         public float lifetime = 1;
-        [NonSerialized] bool playing;
-        [NonSerialized] float stoppedAt = float.NegativeInfinity;
+        [NonSerialized] float emissionEnd = float.NegativeInfinity;
 
-        public void Play() => playing = true;
+        public void Play() => emissionEnd = loop ? float.PositiveInfinity : Time.time + duration;
 
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
-            if (!playing) return;
-            playing = false;
-            stoppedAt = stopBehavior == ParticleSystemStopBehavior.StopEmitting ? Time.time : float.NegativeInfinity;
+            emissionEnd = Mathf.Min(emissionEnd, stopBehavior == ParticleSystemStopBehavior.StopEmitting ? Time.time : float.NegativeInfinity);
         }
 
-        public bool IsAlive() => playing || Time.time < stoppedAt + lifetime;
+        public bool IsAlive() => Time.time < emissionEnd + lifetime;
 
         void OnEnable()
         {

@@ -92,6 +92,7 @@ public abstract class LevelScene : GameTest
         floor.GetComponent<Rigidbody>().isKinematic = true;
 
         Child("PickupManager").AddComponent<PickupManager>();
+        Child("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         GameObject sound = Child("CollisionSound");
         sound.AddComponent<AudioSource>();
         sound.AddComponent<CollisionSound>();
