@@ -65,7 +65,8 @@ public class ZombieSpawner : MonoBehaviour
 
         // Zombies left to spawn
         zombiesLeftToSpawnThisWave = new int[5] { 1, 1, 0, 0, 0};
-        previous = zombiesLeftToSpawnThisWave;
+        // A copy, so spawning wave 1 does not empty the counts that wave 2 builds on.
+        previous = (int[])zombiesLeftToSpawnThisWave.Clone();
 
         // Append reserved zombies into a list
         reservedZombies = new List<Zombie>();

@@ -478,7 +478,14 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)))
+                    {
+                        object value = f.GetValue(from);
+                        // The engine serializes public lists and arrays: a missing one comes out empty.
+                        if (value == null && f.IsPublic && typeof(IList).IsAssignableFrom(f.FieldType))
+                            value = f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType);
+                        f.SetValue(to, CopyValue(value, map));
+                    }
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)

@@ -117,7 +117,7 @@ public abstract class LevelScene : GameTest
     });
 
     /// <summary>A character with a ragdoll: its body part "Hips" (tagged Hahmo, layer 11) holds the bones.</summary>
-    protected static T Npc<T>(string name, Vector3 at, string tag = "Hahmo") where T : NPC
+    protected static T Npc<T>(string name, Vector3 at, string tag = "Hahmo", System.Action<GameObject> before = null) where T : NPC
     {
         GameObject npc = Child(name);
         npc.transform.position = at;
@@ -127,6 +127,7 @@ public abstract class LevelScene : GameTest
         foreach (string bone in new[] { "Head", "LeftFoot", "RightFoot" })
             Child(bone, hips);
         hips.transform.GetChild(0).gameObject.AddComponent<AudioSource>().playOnAwake = false;
+        before?.Invoke(npc);
         npc.AddComponent<Ragdoll>();
         T character = npc.AddComponent<T>();
         if (character is NPCTarget target)
