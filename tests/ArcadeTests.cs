@@ -56,4 +56,69 @@ public class ArcadeTests : ArcadeScene
         Assert.Contains(ZombieSpawner.instance.spawnPoints[1].awaitingZombies, z => z is ZombieBoss);
         Assert.True(ZombieSpawner.instance.GetComponentsInChildren<Zombie>(true).Length > 17);
     }
+
+    /// <summary>The arcade after its first wave has started, with the first zombie out.</summary>
+    static Zombie FirstZombie()
+    {
+        OpenArcade();
+        Engine.Run(1.1f);
+        return Active[0];
+    }
+
+    [Fact]
+    public void ZombiesClimbAttackAndDieInTheirWays()
+    {
+        Zombie zombie = FirstZombie();
+        GameObject hips = Hips(zombie);
+        Assert.True(Engine.RunUntil(() => zombie.climbing, 300));
+        float bottom = zombie.transform.position.y;
+        Engine.Run(1);
+        Assert.InRange(zombie.transform.position.y - bottom, 1.9f, 2.2f);
+        ZombiePullUp.instance.OnTriggerEnter(hips.GetComponent<Collider>());
+        Assert.False(zombie.climbing);
+        Assert.True(Engine.RunUntil(() => zombie.MyMovement.myAnimator.GetInteger("Attack") == 1, 300));
+        Assert.True(Vector3.Distance(zombie.transform.position, Player.Transform.position + Vector3.down) < 1.5f);
+
+        zombie.SendMessage("DamagePlayer");
+        Assert.Equal(66, Player.Health);
+        Player.Transform.position = new Vector3(0, 0, -5);
+        zombie.SendMessage("DamagePlayer");
+        Assert.Equal(66, Player.Health);
+
+        // A fast untagged hit stuns a small zombie; it stands up again. A fall of over 2 units kills.
+        Hit(hips, Body("Pole"), new Vector3(0, 0, 10));
+        Assert.True(zombie.myRagdoll.Ragdolled && !zombie.Died);
+        Engine.Run(5.7f);
+        Assert.False(zombie.myRagdoll.Ragdolled);
+        zombie.transform.position = new Vector3(0, 3, 0);
+        Hit(hips, Body("Pole"), new Vector3(0, 0, 10));
+        zombie.transform.position += Vector3.down * 2.5f;
+        Hit(hips, Body("Ground"), Vector3.one);
+        Assert.True(zombie.Died);
+        Assert.Equal((10, 10), (ArcadeLevel.instance.Money, ArcadeLevel.instance.points));
+        Assert.True(Engine.RunUntil(() => !zombie.gameObject.activeSelf, 1500));
+        Assert.Contains(zombie, ZombieSpawner.instance.GetComponentsInChildren<Zombie>(true));
+
+        // A big zombie loses health to tagged hits, burns, and leaves through the fall catcher.
+        Zombie big = ZombieSpawner.instance.GetAvailableZombie(4);
+        big.health = 50;
+        big.MyGameObject.SetActive(true);
+        Hit(Hips(big), Body("Sofa", "Big Object"), new Vector3(0, 0, 10));
+        Assert.Equal((30f, ZombieClips[5]), (big.health, big.myAudioSource.clip));
+        big.health = 15;
+        big.catchFire.gameObject.SetActive(true);
+        Engine.Run(1);
+        Assert.InRange(big.health, 7, 7.5f);
+        Engine.Run(1.1f);
+        Assert.True(big.Died && !big.catchFire.gameObject.activeSelf);
+
+        Zombie fallen = ZombieSpawner.instance.GetAvailableZombie(1);
+        fallen.MyGameObject.SetActive(true);
+        FallCatcher catcher = Child("FallCatcher").AddComponent<FallCatcher>();
+        GameObject crate = Body("Crate");
+        foreach (GameObject fell in new[] { Hips(fallen), crate })
+            catcher.SendMessage("OnCollisionEnter", new Collision(fell.GetComponent<Collider>(), Vector3.one, Vector3.zero));
+        Engine.Step();
+        Assert.True(!fallen.MyGameObject.activeSelf && crate == null);
+    }
 }
