@@ -121,4 +121,36 @@ public class ArcadeTests : ArcadeScene
         Engine.Step();
         Assert.True(!fallen.MyGameObject.activeSelf && crate == null);
     }
+
+    [Fact]
+    public void TheBossLeansSpitsZombiesAndSinks()
+    {
+        OpenArcade();
+        Engine.Run(1.1f);
+        ZombieSpawner.instance.OnStartWave(20);
+        Assert.True(Engine.RunUntil(() => Active.Any(z => z is ZombieBoss), 200));
+        ZombieBoss boss = Active.OfType<ZombieBoss>().Single();
+        Assert.Equal(2, boss.myTargetImage.ImageType);
+        Assert.True(Engine.RunUntil(() => boss.MyMovement.myAnimator.GetInteger("Idle") == 4, 300));
+        Engine.Run(2.1f);
+        Assert.Equal(3, boss.MyMovement.myAnimator.GetInteger("Idle"));
+        Assert.True(Engine.RunUntil(() => boss.transform.position == new Vector3(0, 0, 20), 100));
+
+        int icons = ZombieTargetManager.instance.targetsLeft;
+        boss.SendMessage("SpitZombie");
+        Zombie spat = Active.Single(z => z.spitted);
+        Assert.Equal((icons + 1, spat), (ZombieTargetManager.instance.targetsLeft, spat.myTargetImage.NPC));
+        Assert.True(spat.myRagdoll.onePart.myRigidbody.velocity.y > 0);
+
+        boss.health = 30;
+        Hit(Hips(boss), Body("Sofa", "Big Object"), new Vector3(0, 0, 10));
+        Assert.Equal(10, boss.health);
+        Hit(Hips(boss), Body("Table", "Big Object"), new Vector3(0, 0, 10));
+        Assert.True(boss.Died);
+        Assert.Equal(5, boss.MyMovement.myAnimator.GetInteger("Idle"));
+        Engine.Run(10.1f);
+        Assert.True(boss.transform.position.y < 0);
+        Assert.True(Engine.RunUntil(() => !boss.gameObject.activeSelf, 1100));
+        Assert.Equal(-4, boss.transform.position.y, 1);
+    }
 }
