@@ -44,7 +44,7 @@ public abstract class ArcadeScene : LevelScene
     protected static T Item<T>(string name, int price, GameObject prefab) where T : PCItem
     {
         T item = Add<T>(name, Object.FindObjectOfType<PC>().content.gameObject);
-        item.gameObject.AddComponent<Button>();
+        item.gameObject.AddComponent<Button>().interactable = false;
         (item.price, item.itemPrefab, item.image) = (price, prefab, item.gameObject.AddComponent<Image>());
         item.atlas = new SpriteAtlas { name = "Items" };
         Add<Text>("Hinta", Add<Image>("Alaosa", item.gameObject).gameObject);

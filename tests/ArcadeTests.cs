@@ -153,4 +153,67 @@ public class ArcadeTests : ArcadeScene
         Assert.True(Engine.RunUntil(() => !boss.gameObject.activeSelf, 1100));
         Assert.Equal(-4, boss.transform.position.y, 1);
     }
+
+    [Fact]
+    public void TheShopSellsLockedItemsAndSuppliesTakeTheHelicopter()
+    {
+        PCItem chair = null, late = null, trophy = null;
+        FreePCItem free = null;
+        SupplyPCItem supply = null;
+        GameObject crate = Prefab(Child("Crate"));
+        OpenArcade(() =>
+        {
+            chair = Item<PCItem>("Chair", 50, crate);
+            late = Item<PCItem>("Late", 10, crate);
+            late.level = 5;
+            trophy = Item<PCItem>("Trophy", 10, crate);
+            trophy.requiresAchievements = true;
+            free = Item<FreePCItem>("Free", 0, Prefab(Breakable("Vase", 26, Vector3.zero).gameObject));
+            supply = Item<SupplyPCItem>("Supply", 40, crate);
+            supply.cooldown = 30;
+            PC pc = Object.FindObjectOfType<PC>();
+            pc.supplyDrops = new SupplyPCItem[] { supply };
+        });
+        PC shop = PC.instance;
+        AudioSource speaker = shop.GetComponent<AudioSource>();
+        Engine.Step();
+        Press(KeyCode.Mouse0);
+        Assert.True(shop.open);
+        Assert.Equal((CursorLockMode.None, true, false), (Cursor.lockState, Cursor.visible, Player.UserInput));
+        Press(KeyCode.Escape);
+        Assert.Equal((false, true, false), (shop.open, Player.UserInput, GameMenuComponents.instance.escapeMenu.activeSelf));
+
+        Assert.Equal(new[] { true, false, false }, new[] { chair, late, trophy }.Select(i => i.GetComponent<UnityEngine.UI.Button>().interactable));
+        ArcadeLevel.instance.Money = 40;
+        chair.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal((shop.errorClip, 40), (speaker.clip, ArcadeLevel.instance.Money));
+        ArcadeLevel.instance.Money = 100;
+        chair.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal((shop.doorClip, 50, 100, "50 €"), (speaker.clip, ArcadeLevel.instance.Money, ArcadeLevel.instance.points, shop.moneyText.text));
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Crate(Clone)");
+
+        free.Buy();
+        BreakableObjectParent vaseCopy = free.currentFreeItem;
+        free.Buy();
+        Assert.Equal(shop.errorClip, speaker.clip);
+        Assert.Single(Object.FindObjectsOfType<BreakableObjectParent>());
+        Engine.Step();
+        vaseCopy.Break();
+        Engine.Run(15.3f);
+        free.Buy();
+        Assert.Equal((shop.doorClip, 2), (speaker.clip, Object.FindObjectsOfType<BreakableObjectParent>().Length));
+
+        supply.Buy();
+        Assert.Equal((shop.supplyClip, 10, true), (speaker.clip, ArcadeLevel.instance.Money, AirStrike.instance.gameObject.activeSelf));
+        ArcadeLevel.instance.Money = 100;
+        supply.Buy();
+        Assert.Equal((shop.errorClip, 100), (speaker.clip, ArcadeLevel.instance.Money));
+        AirStrike.instance.SendMessage("Eject");
+        AirStrike.instance.SendMessage("Finish");
+        Assert.False(AirStrike.instance.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0, 10, 5), Object.FindObjectsOfType<Transform>().Last(t => t.name == "Crate(Clone)").position);
+        Engine.Run(30);
+        supply.Buy();
+        Assert.Equal((shop.supplyClip, 60), (speaker.clip, ArcadeLevel.instance.Money));
+    }
 }

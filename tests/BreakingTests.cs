@@ -11,18 +11,12 @@ public class BreakingTests : LevelScene
     static IEnumerable<AudioClip> Playing() =>
         Object.FindObjectsOfType<CollisionSound>().Where(s => s.myAudioSource.isPlaying).Select(s => s.myAudioSource.clip);
 
-    /// <summary>Intact child 0 and broken child 1 with one piece, as a breakable object's parent holds them.</summary>
     static BreakableObjectParent Breakable(Vector3 at)
     {
-        GameObject parent = Child("Vase");
-        parent.transform.position = at;
-        BreakableObject intact = Body("Intact", "Small Object", 26, parent).AddComponent<BreakableObject>();
-        (intact.hardness, intact.breakClip, intact.collisionClip) = (3, Crash, Knock);
-        GameObject broken = Child("Broken", parent);
-        broken.AddComponent<BrokenObject>();
-        Body("Piece", "Untagged", 0, broken).transform.localPosition = new Vector3(0, 0.2f, 0);
-        broken.SetActive(false);
-        return parent.AddComponent<BreakableObjectParent>();
+        BreakableObjectParent vase = Breakable("Vase", 26, at);
+        BreakableObject intact = vase.GetComponentInChildren<BreakableObject>();
+        (intact.breakClip, intact.collisionClip) = (Crash, Knock);
+        return vase;
     }
 
     [Fact]

@@ -4,17 +4,6 @@ using Xunit;
 
 public class ExplosionTests : LevelScene
 {
-    static BreakableObjectParent Breakable(string name, int layer, Vector3 at)
-    {
-        GameObject parent = Child(name);
-        parent.transform.position = at;
-        Body("Intact", "Small Object", layer, parent).AddComponent<BreakableObject>();
-        GameObject broken = Child("Broken", parent);
-        broken.AddComponent<BrokenObject>();
-        broken.SetActive(false);
-        return parent.AddComponent<BreakableObjectParent>();
-    }
-
     [Fact]
     public void ExplosionHitsEverythingAround()
     {

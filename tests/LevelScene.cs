@@ -135,6 +135,19 @@ public abstract class LevelScene : GameTest
         return character;
     }
 
+    /// <summary>Intact child 0 and broken child 1 with one piece, as a breakable object's parent holds them.</summary>
+    protected static BreakableObjectParent Breakable(string name, int layer, Vector3 at)
+    {
+        GameObject parent = Child(name);
+        parent.transform.position = at;
+        Body("Intact", "Small Object", layer, parent).AddComponent<BreakableObject>().hardness = 3;
+        GameObject broken = Child("Broken", parent);
+        broken.AddComponent<BrokenObject>();
+        Body("Piece", "Untagged", 0, broken).transform.localPosition = new Vector3(0, 0.2f, 0);
+        broken.SetActive(false);
+        return parent.AddComponent<BreakableObjectParent>();
+    }
+
     protected static GameObject Hips(NPC npc) => npc.transform.Find("Hips").gameObject;
 
     static bool ArcadeScene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.StartsWith("A");
