@@ -72,6 +72,7 @@ namespace UnityEngine
         {
             c.go = this;
             components.Add(c);
+            Engine.EmptyLists(c);
             if (c is Behaviour b) Engine.behaviours.Add(b);
         }
 
@@ -432,6 +433,14 @@ namespace UnityEngine
             HasQuit = true;
         }
 
+        /// <summary>The engine serializes a script's public lists and arrays: they start empty, never null.</summary>
+        internal static void EmptyLists(Component c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (f.GetValue(c) == null && typeof(IList).IsAssignableFrom(f.FieldType))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+        }
+
         internal static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
@@ -478,14 +487,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute)))
-                    {
-                        object value = f.GetValue(from);
-                        // The engine serializes public lists and arrays: a missing one comes out empty.
-                        if (value == null && f.IsPublic && typeof(IList).IsAssignableFrom(f.FieldType))
-                            value = f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType);
-                        f.SetValue(to, CopyValue(value, map));
-                    }
+                    if (!f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)

@@ -216,4 +216,80 @@ public class ArcadeTests : ArcadeScene
         supply.Buy();
         Assert.Equal((shop.supplyClip, 60), (speaker.clip, ArcadeLevel.instance.Money));
     }
+
+    [Fact]
+    public void ArcadeObjectsArePooledAndSinkAway()
+    {
+        Arcade1Object lamp = null;
+        Arcade2Object pair = null;
+        BreakableObjectParent vase = null;
+        SolidObject table = null;
+        EntityCollision shelf = null;
+        OpenArcade(() =>
+        {
+            lamp = Child("Lamp").AddComponent<Arcade1Object>();
+            pair = Child("Pair").AddComponent<Arcade2Object>();
+            Child("First", pair.gameObject);
+            Child("Second", pair.gameObject);
+            vase = Breakable("Vase", 26, new Vector3(5, 0, 5));
+            table = Body("Table").AddComponent<SolidObject>();
+            shelf = Body("Shelf").AddComponent<EntityCollision>();
+            (shelf.threshold, shelf.tagMultipliers) = (0.01f, new CollisionTag[0]);
+            shelf.gameObject.AddComponent<CarryableItem>();
+        });
+        var pooled = ArcadeObjectPooler.instance.objects;
+        Assert.Equal(new Arcade1Object[] { lamp, pair }, pooled.Values);
+        Assert.Equal(("First", "Second"), (pair.firstTransform.name, pair.secondTransform.name));
+        lamp.gameObject.SetActive(false);
+        Engine.Run(100);
+        lamp.gameObject.SetActive(true);
+        lamp.gameObject.SetActive(false);
+        Engine.Run(100);
+        Assert.True(pooled.ContainsKey(lamp.GetInstanceID()));
+
+        vase.Break();
+        GameObject zombieArm = Body("Arm", "Hahmo", 11);
+        Hit(table.gameObject, zombieArm, new Vector3(0, 0, 0.5f));
+        Assert.False(table.MoldAt > 0);
+        Hit(table.gameObject, zombieArm, new Vector3(0, 0, 4));
+        Assert.True(table.MoldAt > 0);
+        Hit(shelf.gameObject, zombieArm, Vector3.one);
+        Engine.Step();
+        Assert.True(shelf.GetComponent<CarryableItem>() == null && shelf.GetComponent<ObjectMolder>() != null);
+        Assert.Equal(0.2f, shelf.GetComponent<Rigidbody>().drag);
+
+        Engine.Run(81);
+        Assert.False(pooled.ContainsKey(lamp.GetInstanceID()));
+        Assert.True(lamp == null && vase == null && table == null);
+        Engine.Run(20);
+        Assert.True(shelf == null);
+    }
+
+    [Fact]
+    public void DeathEndsTheRunAndSavesTheBest()
+    {
+        Zombie zombie = FirstZombie();
+        Player.Transform.position = new Vector3(0, 0, 3);
+        Engine.Build(() => Child("AirTrigger").AddComponent<AirTrigger>());
+        Engine.Step();
+        Object.FindObjectOfType<AirTrigger>().SendMessage("OnTriggerEnter", Player.instance.GetComponent<Collider>());
+        Assert.Equal(Vector3.zero, Player.Transform.position);
+
+        ArcadeLevel.instance.Money = 120;
+        zombie.transform.position = new Vector3(0, 0, 1);
+        for (int i = 0; i < 3; i++)
+            zombie.SendMessage("DamagePlayer");
+        Assert.True(Player.Health < 0 && !Player.UserInput);
+        Assert.True(GameMenuComponents.instance.endScore.activeSelf && ArcadeLevel.instance.scoreAnimator.enabled);
+        Assert.Equal("You survived 0 waves and scored 120 points", ArcadeLevel.instance.arcadePoints.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal((0, 120), (Steam.instance.arcadeWaves, Steam.instance.arcadePoints));
+
+        ArcadeLevel first = ArcadeLevel.instance;
+        GameMenu.instance.Retry();
+        Assert.True(Engine.RunUntil(() => ArcadeLevel.instance != null && ArcadeLevel.instance != first, 200));
+        Assert.Equal(100, Player.Health);
+        ArcadeLevel.instance.Money = 50;
+        Player.Health = 0;
+        Assert.Equal((0, 120), (Steam.instance.arcadeWaves, Steam.instance.arcadePoints));
+    }
 }
