@@ -118,7 +118,8 @@ public class LevelTests : LevelScene
         OpenLevel();
         Press(KeyCode.Escape);
         Assert.True(Components.escapeMenu.activeSelf);
-        Assert.Equal((0f, CursorLockMode.None, false), (Time.timeScale, Cursor.lockState, Player.UserInput));
+        CanvasGroup crosshair = Object.FindObjectOfType<CrosshairManager>().GetComponent<CanvasGroup>();
+        Assert.Equal((0f, CursorLockMode.None, false, 0f), (Time.timeScale, Cursor.lockState, Player.UserInput, crosshair.alpha));
         GameMenu.instance.AskQuit();
         Assert.True(Components.escapeConfirmButtons.activeSelf && !Components.escapeMainButtons.activeSelf);
         GameMenu.instance.RefuseQuit();
@@ -126,7 +127,7 @@ public class LevelTests : LevelScene
         Press(KeyCode.Escape);
         Assert.True(Components.escapeMenu.activeSelf);
         GameMenu.instance.ToggleMenu();
-        Assert.Equal((false, 1f, true), (Components.escapeMenu.activeSelf, Time.timeScale, Player.UserInput));
+        Assert.Equal((false, 1f, true, CursorLockMode.Locked, 1f), (Components.escapeMenu.activeSelf, Time.timeScale, Player.UserInput, Cursor.lockState, crosshair.alpha));
 
         Engine.Build(() => Body("PC").AddComponent<PC>().open = true);
         Engine.Step();
