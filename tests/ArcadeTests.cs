@@ -8,13 +8,6 @@ public class ArcadeTests : ArcadeScene
 
     static int Icons(int type) => ZombieTargetManager.instance.targetImages.Count(i => i.ImageType == type);
 
-    static void Kill(Zombie zombie)
-    {
-        TargetImage icon = zombie.myTargetImage;
-        Assert.True(zombie.Die());
-        icon.SendMessage("Hide");
-    }
-
     [Fact]
     public void WavesSpawnTheirZombiesAndFollowOneAnother()
     {
@@ -33,7 +26,7 @@ public class ArcadeTests : ArcadeScene
         Assert.All(Active, z => Assert.Same(z, z.myTargetImage.NPC));
 
         foreach (Zombie zombie in Active)
-            Kill(zombie);
+            KillAndHide(zombie);
         Engine.Run(1.1f);
         Assert.Equal(2, level.CurrentWave);
         Assert.Equal(5, ZombieTargetManager.instance.targetsLeft);

@@ -148,6 +148,14 @@ public abstract class LevelScene : GameTest
         return parent.AddComponent<BreakableObjectParent>();
     }
 
+    /// <summary>Kills a target and sends its icon the Hide event that ends its fade.</summary>
+    protected static void KillAndHide(NPCTarget npc)
+    {
+        TargetImage icon = npc.myTargetImage;
+        Xunit.Assert.True(npc.Die());
+        icon.SendMessage("Hide");
+    }
+
     protected static GameObject Hips(NPC npc) => npc.transform.Find("Hips").gameObject;
 
     static bool ArcadeScene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.StartsWith("A");

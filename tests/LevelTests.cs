@@ -7,13 +7,6 @@ public class LevelTests : LevelScene
 {
     static GameMenuComponents Components => GameMenuComponents.instance;
 
-    static void KillAndHide(NPCTarget npc)
-    {
-        TargetImage icon = npc.myTargetImage;
-        Assert.True(npc.Die());
-        icon.SendMessage("Hide");
-    }
-
     [Fact]
     public void LastTargetGoneShowsTheScoreAndSavesStars()
     {
