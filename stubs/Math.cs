@@ -274,7 +274,6 @@ namespace UnityEngine
         public Transform root => parent == null ? this : parent.root;
         public bool IsChildOf(Transform t) => this == t || (parent != null && parent.IsChildOf(t));
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     public class RectTransform : Transform { }

@@ -78,7 +78,6 @@ namespace UnityEngine
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public int GetInteger(string name) => parameters.TryGetValue(name, out object v) ? (int)v : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, stateTag = stateTag };
@@ -190,7 +189,6 @@ namespace UnityEngine.Video
 
         public VideoClip clip;
         public bool playOnAwake = true;
-        public bool isLooping;
         public event EventHandler loopPointReached;
         [NonSerialized] double time;
 
@@ -219,12 +217,8 @@ namespace UnityEngine.Video
             if (!isPlaying) return;
             time += Time.deltaTime;
             if (time < clip.length) return;
-            if (isLooping) time -= clip.length;
-            else
-            {
-                time = clip.length;
-                isPlaying = false;
-            }
+            time = clip.length;
+            isPlaying = false;
             loopPointReached?.Invoke(this);
         }
     }

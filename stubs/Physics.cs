@@ -64,7 +64,7 @@ namespace UnityEngine
 
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
-        internal virtual Vector3 Center => transform.position;
+        internal Vector3 Center => transform.position;
         internal virtual Vector3 Extents => Vector3.one * 0.5f;
         internal Vector3 Min => Center - Extents;
         internal Vector3 Max => Center + Extents;
@@ -75,10 +75,8 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override Vector3 Center => transform.position + center;
         internal override Vector3 Extents => size / 2;
     }
 

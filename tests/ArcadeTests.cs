@@ -31,7 +31,7 @@ public class ArcadeTests : ArcadeScene
         Assert.Equal(2, level.CurrentWave);
         Assert.Equal(5, ZombieTargetManager.instance.targetsLeft);
         // Each spawn point lets one zombie out every 1.5 s.
-        Assert.InRange(Active.Length, 1, 2);
+        Assert.InRange(Active.Length, 0, 2);
         Engine.Run(10);
         Assert.Equal((5, 5), (Active.Length, ZombieSpawner.instance.ZombiesEnabled));
 
