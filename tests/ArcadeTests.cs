@@ -96,6 +96,12 @@ public class ArcadeTests : ArcadeScene
         Zombie big = ZombieSpawner.instance.GetAvailableZombie(4);
         big.health = 50;
         big.MyGameObject.SetActive(true);
+        big.StartClimbing(5);
+        ZombiePullUp.instance.OnTriggerEnter(Hips(big).GetComponent<Collider>());
+        Engine.Run(0.9f);
+        Assert.True(big.climbing);
+        Engine.Run(0.2f);
+        Assert.False(big.climbing);
         Hit(Hips(big), Body("Sofa", "Big Object"), new Vector3(0, 0, 10));
         Assert.Equal((30f, ZombieClips[5]), (big.health, big.myAudioSource.clip));
         big.health = 15;
