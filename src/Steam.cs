@@ -55,8 +55,9 @@ public class Steam : MonoBehaviour
         levelStars = new int[30];
         for (int i = 0; i < levelStars.Length; i++)
             levelStars[i] = progress.StarAmount(i + 1);
-        arcadeWaves = progress.ArcadeHighscore[0];
-        arcadePoints = progress.ArcadeHighscore[1];
+        int[] arcade = progress.ArcadeHighscore;
+        arcadeWaves = arcade[0];
+        arcadePoints = arcade[1];
         allAchievementsUnlocked = progress.AllAchievementsUnlocked();
     }
 

@@ -69,8 +69,11 @@ namespace UnityEngine
         internal Vector3 Min => Center - Extents;
         internal Vector3 Max => Center + Extents;
 
-        internal Vector3 ClosestPoint(Vector3 p) => new Vector3(
-            Mathf.Clamp(p.x, Min.x, Max.x), Mathf.Clamp(p.y, Min.y, Max.y), Mathf.Clamp(p.z, Min.z, Max.z));
+        internal Vector3 ClosestPoint(Vector3 p)
+        {
+            Vector3 lo = Min, hi = Max;
+            return new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
+        }
     }
 
     public class BoxCollider : Collider
@@ -152,14 +155,12 @@ namespace UnityEngine
             {
                 // A ray that starts inside a collider does not hit it.
                 if (c.ClosestPoint(ray.origin) == ray.origin) continue;
+                Vector3 min = c.Min, max = c.Max;
                 float near = 0, far = maxDistance;
                 bool miss = false;
                 for (int axis = 0; axis < 3 && !miss; axis++)
                 {
-                    float o = axis == 0 ? ray.origin.x : axis == 1 ? ray.origin.y : ray.origin.z;
-                    float d = axis == 0 ? ray.direction.x : axis == 1 ? ray.direction.y : ray.direction.z;
-                    float lo = axis == 0 ? c.Min.x : axis == 1 ? c.Min.y : c.Min.z;
-                    float hi = axis == 0 ? c.Max.x : axis == 1 ? c.Max.y : c.Max.z;
+                    float o = ray.origin[axis], d = ray.direction[axis], lo = min[axis], hi = max[axis];
                     if (Mathf.Abs(d) < 1e-8f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / d, t2 = (hi - o) / d;
                     near = Mathf.Max(near, Mathf.Min(t1, t2));
