@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1;
-        public float volume = 1;
         public bool loop;
         public bool playOnAwake = true;
         public float minDistance = 1;
@@ -35,8 +34,6 @@ namespace UnityEngine
             paused = false;
             startedAt = Time.unscaledTime;
         }
-
-        public void Stop() => playing = false;
 
         public void Pause()
         {

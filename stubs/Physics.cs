@@ -103,7 +103,6 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct ContactPoint
@@ -137,7 +136,7 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-        public static int NameToLayer(string layerName) => layerName == "Ignore Raycast" ? 2 : layerName == "Default" ? 0 : -1;
+        public static int NameToLayer(string layerName) => layerName == "Ignore Raycast" ? 2 : -1;
     }
 
     public static class Physics

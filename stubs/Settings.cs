@@ -149,7 +149,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(string name) => GetKey(Code(name));
         public static bool GetKeyDown(string name) => GetKeyDown(Code(name));
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
 
