@@ -75,7 +75,9 @@ public static class Scenes
         c.confirmResetArcade = Child("ConfirmResetArcade", c.settingsPanel);
         c.cancelArcadeResetting = Child("CancelArcadeResetting", c.settingsPanel);
         c.resolution = Child("Resolution", c.settingsPanel).AddComponent<Dropdown>();
+        c.resolution.onValueChanged.AddListener(menu.ChangeResolution);
         c.qualityLevel = Child("QualityLevel", c.settingsPanel).AddComponent<Dropdown>();
+        c.qualityLevel.onValueChanged.AddListener(menu.ChangeQuality);
         c.language = Child("Language", c.settingsPanel).AddComponent<Dropdown>();
         c.language.onValueChanged.AddListener(menu.ChangeLanguage);
 
@@ -104,12 +106,12 @@ public static class Scenes
         camera.AddComponent<CameraEffectUpdater>();
     }
 
-    /// <summary>Starts the game as the engine would and runs frames until the menu is up.</summary>
+    /// <summary>Starts the game as the engine would and runs frames until the menu is up with its settings shown.</summary>
     public static void Start()
     {
         Register();
         SceneManager.LoadScene("Startup");
-        Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu" && Menu.instance != null);
+        Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu" && Menu.instance != null && Menu.instance.GetComponent<MenuComponents>().initialized);
     }
 }
 

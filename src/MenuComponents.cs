@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,8 +28,12 @@ public class MenuComponents : MonoBehaviour
     [HideInInspector]
     public bool initialized;
 
-    private void Start()
+    private IEnumerator Start()
     {
+        // Filling the dropdowns raises their changes, which reach the camera's effects: they are
+        // filled a frame later, once every object of the scene has started.
+        yield return null;
+
         resolution.ClearOptions();
         resolution.AddOptions(new List<string>(SettingsManager.resolutions));
         resolution.value = SettingsManager.instance.resolutionIndex;

@@ -42,18 +42,30 @@ namespace UnityEngine
         public int width, height;
     }
 
+    /// <summary>As for a built game, the chosen resolution and full-screen state are kept in PlayerPrefs between starts; the first start is full screen at the desktop's resolution.</summary>
     public static class Screen
     {
-        public static bool fullScreen { get; set; } = true;
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        /// <summary>Host-set: the desktop's resolution.</summary>
-        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080 };
+        static Resolution desktop = new Resolution { width = 1920, height = 1080 };
+
+        public static bool fullScreen
+        {
+            get => PlayerPrefs.GetInt("Screen.fullScreen", 1) == 1;
+            set => PlayerPrefs.SetInt("Screen.fullScreen", value ? 1 : 0);
+        }
+        public static int width => PlayerPrefs.GetInt("Screen.width", desktop.width);
+        public static int height => PlayerPrefs.GetInt("Screen.height", desktop.height);
+
+        /// <summary>While full screen, the screen's resolution; in a window, the desktop's, which the host sets.</summary>
+        public static Resolution currentResolution
+        {
+            get => fullScreen ? new Resolution { width = width, height = height } : desktop;
+            set => desktop = value;
+        }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width;
-            Screen.height = height;
+            PlayerPrefs.SetInt("Screen.width", width);
+            PlayerPrefs.SetInt("Screen.height", height);
             fullScreen = fullscreen;
         }
     }
@@ -61,20 +73,19 @@ namespace UnityEngine
     public enum ShadowQuality { Disable, HardOnly, All }
     public enum ShadowResolution { Low, Medium, High, VeryHigh }
 
-    /// <summary>Setting a level applies that level's texture and shadow defaults.</summary>
+    /// <summary>Setting a level applies that level's texture and shadow defaults; the level is kept in PlayerPrefs between starts.</summary>
     public static class QualitySettings
     {
-        static int level = 2;
         public static int vSyncCount { get; set; }
         public static int masterTextureLimit { get; set; }
         public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
         public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.High;
 
-        public static int GetQualityLevel() => level;
+        public static int GetQualityLevel() => PlayerPrefs.GetInt("QualitySettings.level", 2);
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
         {
-            level = index;
+            PlayerPrefs.SetInt("QualitySettings.level", index);
             masterTextureLimit = Math.Max(0, 3 - index);
             shadows = index == 0 ? ShadowQuality.Disable : ShadowQuality.All;
             shadowResolution = (ShadowResolution)Math.Min(index, 3);
@@ -82,7 +93,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            level = 2;
             vSyncCount = masterTextureLimit = 0;
             shadows = ShadowQuality.All;
             shadowResolution = ShadowResolution.High;
@@ -104,8 +114,7 @@ namespace UnityEngine
             QualitySettings.Reset();
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
-            Screen.fullScreen = true;
-            Screen.SetResolution(1920, 1080, true);
+            Screen.currentResolution = new Resolution { width = 1920, height = 1080 };
             Application.targetFrameRate = -1;
             Application.OpenedURLs.Clear();
             EventSystems.EventSystem.current = null;

@@ -161,7 +161,8 @@ public class MenuTests : GameTest
 
         menu.SetFullScreen(Option(1));
         Assert.False(Screen.fullScreen);
-        menu.ChangeResolution(2);
+        menu.SetFullScreen(Option(0));
+        Components.resolution.value = 2;
         Assert.Equal((1280, 720), (Screen.width, Screen.height));
         menu.ChangeVSync(Option(1));
         Assert.Equal(1, QualitySettings.vSyncCount);
@@ -174,14 +175,14 @@ public class MenuTests : GameTest
         menu.ChangeShadows(Option(4));
         Assert.Equal((2, ShadowQuality.All, ShadowResolution.VeryHigh), (QualitySettings.masterTextureLimit, QualitySettings.shadows, QualitySettings.shadowResolution));
         Components.qualityLevel.value = 1;
+        menu.ChangeVolumetricLights(Option(0));
+        Assert.False(volumetric.enabled);
         menu.ChangeVolumetricLights(Option(1));
         Assert.Equal((true, VolumetricLightRenderer.VolumtericResolution.Quarter), (volumetric.enabled, volumetric.Resolution));
-        menu.ChangeQuality(4);
+        Components.qualityLevel.value = 4;
         Assert.Equal((2, ShadowQuality.All, ShadowResolution.VeryHigh), (QualitySettings.masterTextureLimit, QualitySettings.shadows, QualitySettings.shadowResolution));
         Assert.Equal(5, PlayerPrefs.GetInt("volumetricLights"));
         Assert.Equal(VolumetricLightRenderer.VolumtericResolution.Full, volumetric.Resolution);
-        menu.ChangeVolumetricLights(Option(0));
-        Assert.False(volumetric.enabled);
 
         menu.ChangeAntialiasing(Option(3));
         Assert.Equal(AntialiasingModel.FxaaPreset.ExtremeQuality, profile.antialiasing.settings.fxaaSettings.preset);
@@ -193,6 +194,13 @@ public class MenuTests : GameTest
         menu.ChangeMotionBlur(Option(1));
         Assert.Equal((true, false, true, true), (profile.ambientOcclusion.enabled, profile.vignette.enabled, profile.bloom.enabled, profile.motionBlur.enabled));
         Assert.Equal(new[] { 0, 1, 0, 1, 1 }, new[] { "antialiasing", "ambientOcclusion", "vignet", "bloom", "motionBlur" }.Select(k => PlayerPrefs.GetInt(k, -1)));
+
+        // The engine keeps the resolution and quality level between starts; the volumetric lights follow the quality.
+        Assert.Empty(Engine.Errors);
+        Reset();
+        Scenes.Start();
+        Assert.Equal((1280, 720, 4, 4), (Screen.width, Screen.height, QualitySettings.GetQualityLevel(), Components.qualityLevel.value));
+        Assert.Equal((5, VolumetricLightRenderer.VolumtericResolution.Full), (SettingsManager.instance.volumetricLights, Object.FindObjectOfType<VolumetricLightRenderer>().Resolution));
     }
 
     [Fact]
