@@ -109,14 +109,22 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { "Settings", "Quit" }, Object.FindObjectOfType<Dropdown>().options.Select(o => o.text));
         Assert.Empty(Engine.Errors);
 
+        // Every language offered ships its file, giving each key of the English file a text of its
+        // own ("points", whose English text is the key itself, aside).
+        LocalizationItem[] english = JsonUtility.FromJson<LocalizationData>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "localizedText_English.json"))).items
+            .Where(item => item.key != item.value).ToArray();
+        for (int language = 0; language < SettingsManager.languages.Length; language++)
+        {
+            Menu.instance.ChangeLanguage(language);
+            Assert.True(LocalizationManager.instance.isReady);
+            Assert.All(english, item => Assert.NotEqual(item.key, LocalizationManager.instance.GetLocalizedValue(item.key)));
+        }
+
         // Arabic (index 6) goes through ArabicText.
-        Application.dataPath = Path.Combine(saveFolder, "data");
-        Directory.CreateDirectory(Application.streamingAssetsPath);
-        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "localizedText_Arabic.json"),
-            "{\"items\":[{\"key\":\"campaign\",\"value\":\"\u062d\u0645\u0644\u0629 1\"}]}");
         Menu.instance.ChangeLanguage(6);
-        Assert.Equal(ArabicFixer.Fix("\u062d\u0645\u0644\u0629 1"), Shown("campaign"));
-        Assert.NotEqual("\u062d\u0645\u0644\u0629 1", Shown("campaign"));
+        string arabic = LocalizationManager.instance.GetLocalizedValue("campaign");
+        Assert.Equal(ArabicFixer.Fix(arabic), Shown("campaign"));
+        Assert.NotEqual(arabic, Shown("campaign"));
     }
 
     [Fact]
