@@ -225,7 +225,7 @@ public class ArcadeLevel : MonoBehaviour
 
             yield return new WaitForSeconds(2);
 
-            while (!Level.instance.FadeIn())
+            while (!FadeIn())
                 yield return false;
 
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);

@@ -71,7 +71,7 @@ public class BreakableObject : AbstractObject
         }
 
         // force is squared, so 10 means a speed of about 3.2.
-        if (force >= 10 && breakClip != null)
+        if (force >= 10 && collisionClip != null)
         {
             CollisionSoundManager.instance.PlaySound(collisionClip, col.contacts[0].point);
         }

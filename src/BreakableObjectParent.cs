@@ -30,11 +30,8 @@ public class BreakableObjectParent : MonoBehaviour
         brokenObject.parent = this;
         brokenObject.Initialize();
 
-        if (intactObject.continueVelocities)
-        {
-            // Inactive children are included because the broken object is enabled only on Break.
-            brokenRigidbodies = brokenObject.GetComponentsInChildren<Rigidbody>(true);
-        }
+        // Inactive children are included because the broken object is enabled only on Break.
+        brokenRigidbodies = brokenObject.GetComponentsInChildren<Rigidbody>(true);
     }
 
     public void Break()

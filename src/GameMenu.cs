@@ -48,9 +48,9 @@ public class GameMenu : MonoBehaviour
 
     public void ToggleMenu()
     {
-        // This is computed before the toggle below, so it reflects the end score's state from
+        // This is computed before the toggle below, so it reflects the escape menu's state from
         // before this call.
-        Cursor.visible = !components.endScore.activeInHierarchy;
+        Cursor.visible = !components.escapeMenu.activeInHierarchy;
         GameCamera.instance.frozen = false;
         // While the quit confirmation is shown, escape returns to the main buttons instead of
         // closing the menu.
@@ -60,7 +60,6 @@ public class GameMenu : MonoBehaviour
         {
             bool state = !components.escapeMenu.activeInHierarchy;
             components.escapeMenu.SetActive(state);
-            components.endScore.SetActive(state);
             Player.instance.ToggleCursorLock(state || components.endScore.activeInHierarchy, state ? 0 : 1, !state && !components.endScore.activeInHierarchy);
         }
     }

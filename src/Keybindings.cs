@@ -51,7 +51,7 @@ public class Keybindings
             {
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Binder = new KeybindingsBinder();
-                FileStream saveFile = File.Open(fullPath, FileMode.Open);
+                using FileStream saveFile = File.Open(fullPath, FileMode.Open);
                 Keybindings temp = (Keybindings)formatter.Deserialize(saveFile);
 
                 // A stored rotate of None falls back to Mouse1 so rotating always has a key.

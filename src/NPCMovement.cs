@@ -140,8 +140,8 @@ public class NPCMovement : MonoBehaviour {
 								// NPC will start heading towards the beginning of the list on the next loop
 								direction *= -1;
 							}
-							// Move on to the next index in the wavepoints list
-							index += direction;
+							// Move on to the next index in the wavepoints list; a single waypoint stays at 0
+							index = Mathf.Clamp(index + direction, 0, waypoints.Count - 1);
 						}
 						// Heading backwards towards the start of the list?
 						else {
@@ -150,8 +150,8 @@ public class NPCMovement : MonoBehaviour {
 								// NPC will start heading towards the end of the list on the next loop
 								direction *= -1;
 							}
-							// Move on to the next index in the wavepoints list
-							index += direction;
+							// Move on to the next index in the wavepoints list; a single waypoint stays at 0
+							index = Mathf.Clamp(index + direction, 0, waypoints.Count - 1);
 						}
 
 					}
@@ -207,12 +207,12 @@ public class NPCMovement : MonoBehaviour {
 
 	// Returns True if the NPC is Stopped (in any way)
 	public virtual bool IsStopped () {
-		// With no move animation requested the agent is never held stopped; the Animator state
-		// only matters once Move was set non-zero.
-		if (animMoveInt == 0) { return false; }
-
 		// Stopped if ragdolled
 		if (myNPC && myNPC.myRagdoll != null && myNPC.myRagdoll.Ragdolled) { return true; }
+
+		// With no move animation requested the agent is not held stopped; the Animator state
+		// only matters once Move was set non-zero.
+		if (animMoveInt == 0) { return false; }
 
 		// Stopped if idle
 		return !myAnimator.GetCurrentAnimatorStateInfo(0).IsTag("Move");

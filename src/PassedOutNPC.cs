@@ -33,7 +33,8 @@ public class PassedOutNPC : NPC
         // relative speed, compared squared to avoid a square root.
         if (root.CompareTag("Hahmo") || col.relativeVelocity.sqrMagnitude > killThreshold * killThreshold)
         {
-            col.rigidbody.velocity = Vector3.zero;
+            if (col.rigidbody != null)
+                col.rigidbody.velocity = Vector3.zero;
             Die();
         }
     }

@@ -90,9 +90,9 @@ public class PointTextManager : MonoBehaviour
 				}
 
 				New(ev.Points, ev.Key, ev.PlaySound);
-				ev.Clear();
-				events[i] = ev;
 			}
+			ev.Clear();
+			events[i] = ev;
 		}
 	}
 
@@ -118,6 +118,10 @@ public class PointTextManager : MonoBehaviour
 					killText.myAudioSource.clip = isPositive ? positiveHitSound : negativeHitSound;
 					killText.myAudioSource.pitch = Random.Range(.8f, 1.2f);
 				}
+			}
+			else
+			{
+				killText.myAudioSource.playOnAwake = false;
 			}
 
 			// With displayPoints off, the pop-up is never activated, so no sound plays either.

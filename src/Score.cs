@@ -113,8 +113,8 @@ public class Score : MonoBehaviour
 					}
 
 					index++;
-					// A zero category moves on at the next tick. Nonzero ones pause 0.5 s.
-					if(shown != 0)
+					// A zero category moves on at the next tick. Nonzero ones, and the last, pause 0.5 s.
+					if(shown != 0 || index == scores.Length)
 					{
 						increment = false;
 						StartCoroutine(WaitGap());

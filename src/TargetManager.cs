@@ -53,7 +53,7 @@ public class TargetManager : MonoBehaviour
 		{
 			// Up to 10 targets use a 75 spacing, more use 37.5. For example, 4 targets sit at
 			// -112.5, -37.5, 37.5 and 112.5.
-			float width = targetsLeft <= COLLAPSE_TRESHOLD ? 37.5f : 18.5f;
+			float width = targetsLeft <= COLLAPSE_TRESHOLD ? 37.5f : 18.75f;
 			float offset = width == 37.5f ? 75f : 37.5f;
 			width -= targetsLeft * offset / 2;
 			int index = 0;

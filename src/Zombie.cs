@@ -47,16 +47,16 @@ public class Zombie : NPCTarget
         // Types 0–3 count as persons. Other types take damage from a given root object only once
         // until OnDisable clears objectRoots.
         bool isPerson = type <= 3;
-        if (!isPerson)
-        {
-            int hitHash = hit.transform.root.GetHashCode();
-            if (objectRoots.Contains(hitHash))
-                return;
-            objectRoots.Add(hitHash);
-        }
         // Non-persons need twice the squared threshold, about 1.41 times the speed.
         if (col.relativeVelocity.sqrMagnitude > (isPerson ? killThreshold * killThreshold : killThreshold * killThreshold * 2f ))
         {
+            if (!isPerson)
+            {
+                int hitHash = hit.transform.root.GetHashCode();
+                if (objectRoots.Contains(hitHash))
+                    return;
+                objectRoots.Add(hitHash);
+            }
             if ((PickupManager.instance.carryingNPC != null && hit.CompareTag("PassedOut")) || hit.CompareTag("Player"))
                 return;
             int damage = TagDamage(hit);
@@ -108,6 +108,12 @@ public class Zombie : NPCTarget
             }
         }
 
+        if (disableAudioSource && !myAudioSource.isPlaying)
+        {
+            myAudioSource.enabled = false;
+            disableAudioSource = false;
+        }
+
         // A dead zombie is ragdolled once. After that Update does nothing more.
         if (Died)
         {
@@ -131,12 +137,6 @@ public class Zombie : NPCTarget
         {
             startedFallingAt = -1;
             resetFallingAt = false;
-        }
-
-        if (disableAudioSource && !myAudioSource.isPlaying)
-        {
-            myAudioSource.enabled = false;
-            disableAudioSource = false;
         }
 
         // After a climb, the agent is held off until neither climbing animation is playing. It
@@ -200,6 +200,9 @@ public class Zombie : NPCTarget
     /// </summary>
     public void OnDisable()
     {
+        if (fakeEnable)
+            return;
+
         previousExplosion = null;
         objectRoots.Clear();
         myRagdoll.onePart.transform.localPosition = Vector3.zero;

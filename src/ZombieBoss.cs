@@ -51,10 +51,10 @@ public class ZombieBoss : Zombie
 
         if (objectRoots.Contains(hash)) return;
 
-        objectRoots.Add(hash);
         // Squared speeds are compared to skip the square root.
         if (col.relativeVelocity.sqrMagnitude > killThreshold * killThreshold)
         {
+            objectRoots.Add(hash);
             if (PickupManager.instance.carryingNPC != null && obj.CompareTag("PassedOut") || obj.CompareTag("Player")) return;
 
             int damage = NPC.TagDamage(obj);
@@ -77,6 +77,11 @@ public class ZombieBoss : Zombie
 
     protected override void Update()
     {
+        if (disableAudioSource && !myAudioSource.isPlaying)
+        {
+            myAudioSource.enabled = false;
+            disableAudioSource = false;
+        }
         if (Died) return;
         if (restartAudioSource && !myAudioSource.isPlaying)
         {
@@ -84,11 +89,6 @@ public class ZombieBoss : Zombie
             myAudioSource.clip = ArcadeLevel.instance.GetZombieWalkSound(type);
             myAudioSource.Play();
             restartAudioSource = false;
-        }
-        if (disableAudioSource && !myAudioSource.isPlaying)
-        {
-            myAudioSource.enabled = false;
-            disableAudioSource = false;
         }
         if (faceWall != Vector3.zero)
         {

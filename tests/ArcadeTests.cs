@@ -79,10 +79,11 @@ public class ArcadeTests : ArcadeScene
         Assert.Equal(66, Player.Health);
 
         // A fast untagged hit stuns a small zombie; it stands up again. A fall of over 2 units kills.
+        Hit(hips, Body("Cup", "Tiny Object"), new Vector3(0, 0, 10));
         Hit(hips, Body("Pole"), new Vector3(0, 0, 10));
         Assert.True(zombie.myRagdoll.Ragdolled && !zombie.Died);
         Engine.Run(5.7f);
-        Assert.False(zombie.myRagdoll.Ragdolled);
+        Assert.Equal((false, 15f), (zombie.myRagdoll.Ragdolled, zombie.health));
         zombie.transform.position = new Vector3(0, 3, 0);
         Hit(hips, Body("Pole"), new Vector3(0, 0, 10));
         zombie.transform.position += Vector3.down * 2.5f;
@@ -102,7 +103,9 @@ public class ArcadeTests : ArcadeScene
         Assert.True(big.climbing);
         Engine.Run(0.2f);
         Assert.False(big.climbing);
-        Hit(Hips(big), Body("Sofa", "Big Object"), new Vector3(0, 0, 10));
+        GameObject sofa = Body("Sofa", "Big Object");
+        Hit(Hips(big), sofa, new Vector3(0, 0, 1));
+        Hit(Hips(big), sofa, new Vector3(0, 0, 10));
         Assert.Equal((30f, ZombieClips[5]), (big.health, big.myAudioSource.clip));
         big.health = 15;
         big.catchFire.gameObject.SetActive(true);
@@ -142,7 +145,9 @@ public class ArcadeTests : ArcadeScene
         Assert.True(spat.myRagdoll.onePart.myRigidbody.velocity.y > 0);
 
         boss.health = 30;
-        Hit(Hips(boss), Body("Sofa", "Big Object"), new Vector3(0, 0, 10));
+        GameObject sofa = Body("Sofa", "Big Object");
+        Hit(Hips(boss), sofa, new Vector3(0, 0, 1));
+        Hit(Hips(boss), sofa, new Vector3(0, 0, 10));
         Assert.Equal(10, boss.health);
         Hit(Hips(boss), Body("Table", "Big Object"), new Vector3(0, 0, 10));
         Assert.True(boss.Died);
@@ -221,7 +226,7 @@ public class ArcadeTests : ArcadeScene
     {
         Arcade1Object lamp = null;
         Arcade2Object pair = null;
-        BreakableObjectParent vase = null;
+        BreakableObjectParent vase = null, urn = null;
         SolidObject table = null;
         EntityCollision shelf = null;
         OpenArcade(() =>
@@ -231,6 +236,8 @@ public class ArcadeTests : ArcadeScene
             Child("First", pair.gameObject);
             Child("Second", pair.gameObject);
             vase = Breakable("Vase", 26, new Vector3(5, 0, 5));
+            urn = Breakable("Urn", 26, new Vector3(-5, 0, 5));
+            urn.GetComponentInChildren<BreakableObject>().continueVelocities = false;
             table = Body("Table").AddComponent<SolidObject>();
             shelf = Body("Shelf").AddComponent<EntityCollision>();
             (shelf.threshold, shelf.tagMultipliers) = (0.01f, new CollisionTag[0]);
@@ -247,6 +254,7 @@ public class ArcadeTests : ArcadeScene
         Assert.True(pooled.ContainsKey(lamp.GetInstanceID()));
 
         vase.Break();
+        urn.Break();
         GameObject zombieArm = Body("Arm", "Hahmo", 11);
         Hit(table.gameObject, zombieArm, new Vector3(0, 0, 0.5f));
         Assert.False(table.MoldAt > 0);
@@ -259,7 +267,7 @@ public class ArcadeTests : ArcadeScene
 
         Engine.Run(81);
         Assert.False(pooled.ContainsKey(lamp.GetInstanceID()));
-        Assert.True(lamp == null && vase == null && table == null);
+        Assert.True(lamp == null && vase == null && urn == null && table == null);
         Engine.Run(20);
         Assert.True(shelf == null);
     }
@@ -287,6 +295,9 @@ public class ArcadeTests : ArcadeScene
         GameMenu.instance.Retry();
         Assert.True(Engine.RunUntil(() => ArcadeLevel.instance != null && ArcadeLevel.instance != first, 200));
         Assert.Equal(100, Player.Health);
+        first = ArcadeLevel.instance;
+        first.GameLost("x");
+        Assert.True(Engine.RunUntil(() => first == null && ArcadeLevel.instance != null, 300));
         ArcadeLevel.instance.Money = 50;
         Player.Health = 0;
         Assert.Equal((0, 120), (Steam.instance.arcadeWaves, Steam.instance.arcadePoints));

@@ -34,6 +34,10 @@ public class LevelTests : LevelScene
         npc.rewardOnDeath = 0;
         npc.Health = 0;
         npc.myTargetImage.SendMessage("Hide");
+        Components.endScore.SendMessage("OnVisible");
+        Engine.Run(1);
+        Assert.True(Components.loseButtons.activeSelf);
+        Components.loseButtons.SetActive(false);
         Score.instance.Skip();
         Assert.Equal("0", Components.total.text);
         Assert.True(Components.loseButtons.activeSelf);
@@ -110,17 +114,15 @@ public class LevelTests : LevelScene
     {
         OpenLevel();
         Press(KeyCode.Escape);
-        Assert.True(Components.escapeMenu.activeSelf);
+        Assert.True(Components.escapeMenu.activeSelf && !Components.endScore.activeSelf);
         CanvasGroup crosshair = Object.FindObjectOfType<CrosshairManager>().GetComponent<CanvasGroup>();
-        Assert.Equal((0f, CursorLockMode.None, false, 0f), (Time.timeScale, Cursor.lockState, Player.UserInput, crosshair.alpha));
+        Assert.Equal((0f, CursorLockMode.None, false, 0f, true), (Time.timeScale, Cursor.lockState, Player.UserInput, crosshair.alpha, Cursor.visible));
         GameMenu.instance.AskQuit();
         Assert.True(Components.escapeConfirmButtons.activeSelf && !Components.escapeMainButtons.activeSelf);
         GameMenu.instance.RefuseQuit();
         Assert.True(!Components.escapeConfirmButtons.activeSelf && Components.escapeMainButtons.activeSelf);
         Press(KeyCode.Escape);
-        Assert.True(Components.escapeMenu.activeSelf);
-        GameMenu.instance.ToggleMenu();
-        Assert.Equal((false, 1f, true, CursorLockMode.Locked, 1f), (Components.escapeMenu.activeSelf, Time.timeScale, Player.UserInput, Cursor.lockState, crosshair.alpha));
+        Assert.Equal((false, 1f, true, CursorLockMode.Locked, 1f, false), (Components.escapeMenu.activeSelf, Time.timeScale, Player.UserInput, Cursor.lockState, crosshair.alpha, Cursor.visible));
 
         Engine.Build(() => Body("PC").AddComponent<PC>().open = true);
         Engine.Step();

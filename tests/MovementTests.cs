@@ -34,6 +34,8 @@ public class MovementTests : LevelScene
         {
             foreach (WaypointLoopType loop in new[] { WaypointLoopType.SINGLE, WaypointLoopType.LOOP, WaypointLoopType.LOOP_AND_REVERSE, WaypointLoopType.LOOP_AND_TELEPORT })
                 Walker(loop, 20 * (int)loop);
+            NPCMovement lone = Walker(WaypointLoopType.LOOP_AND_REVERSE, 100);
+            (lone.name, lone.waypoints) = ("Lone", lone.waypoints.Take(1).ToList());
         });
         Engine.Run(6);
         string Route(WaypointLoopType loop) => string.Concat(Mark.reached.Where(r => r[..^1] == loop.ToString()).Select(r => r.Last()));
@@ -41,6 +43,7 @@ public class MovementTests : LevelScene
         Assert.StartsWith("ABCABC", Route(WaypointLoopType.LOOP));
         Assert.StartsWith("ABCBAB", Route(WaypointLoopType.LOOP_AND_REVERSE));
         Assert.StartsWith("ABCABC", Route(WaypointLoopType.LOOP_AND_TELEPORT));
+        Assert.Contains("LoneA", Mark.reached);
         // Teleported back to A rather than walking there.
         int Second(string reach) => Mark.reached.Select((r, i) => (r, i)).Where(p => p.r == reach).ElementAt(1).i;
         Assert.True(Second("LOOP_AND_TELEPORTA") < Second("LOOPA"));

@@ -22,6 +22,10 @@ public class TargetTests : LevelScene
         Assert.Equal(0, Hips(npc).layer);
         Engine.Run(1);
         Assert.Equal(new[] { "+50 morality points" }, PointTexts());
+        SettingsManager.instance.pointSounds = false;
+        PointTextManager.instance.DispatchText(5, 1);
+        Assert.True(Engine.RunUntil(() => PointTexts().Length == 2));
+        Assert.DoesNotContain(Object.FindObjectsOfType<PointText>(), t => t.myAudioSource.isPlaying);
 
         string[] tags = { "Big Object", "PassedOut", "Hahmo", "Small Object", "Tiny Object", "Soft Object", "Untagged" };
         Assert.Equal(new[] { 20, 20, 20, 10, 5, 0, 0 }, tags.Select(tag => NPC.TagDamage(Body(tag, tag))));
@@ -68,7 +72,7 @@ public class TargetTests : LevelScene
     [Fact]
     public void BystandersIdleShoutAndBurn()
     {
-        PassedOutNPC drunk = null;
+        PassedOutNPC drunk = null, sleeper = null;
         PassedOutTrigger shout = null;
         StartAnimation idle = null;
         EntitySounds sounds = null;
@@ -77,6 +81,7 @@ public class TargetTests : LevelScene
         OpenLevel(() =>
         {
             drunk = Npc<PassedOutNPC>("Drunk", new Vector3(0, 0, 6), "PassedOut");
+            sleeper = Npc<PassedOutNPC>("Sleeper", new Vector3(-4, 0, 6), "PassedOut");
             shout = Child("ShoutTrigger").AddComponent<PassedOutTrigger>();
             shout.shoutClip = first;
             NPCTarget target = Npc<NPCTarget>("Dancer", new Vector3(4, 0, 6));
@@ -104,6 +109,8 @@ public class TargetTests : LevelScene
         Assert.False(drunk.Died);
         Hit(Hips(drunk), Body("Man", "Hahmo"), Vector3.zero);
         Assert.True(drunk.Died && drunk.transform.parent == null);
+        Hit(Hips(sleeper), Add<BoxCollider>("Ground").gameObject, new Vector3(0, 6, 0));
+        Assert.True(sleeper.Died);
 
         Animator animator = idle.GetComponent<Animator>();
         Engine.Run(1.1f);
