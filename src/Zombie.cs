@@ -95,8 +95,8 @@ public class Zombie : NPCTarget
     bool fakeEnable;
     protected override void Update()
     {
-        // Toggling enabled runs OnDisable and then OnEnable. fakeEnable makes OnEnable return
-        // before its setup.
+        // Toggling enabled runs OnDisable and then OnEnable. fakeEnable makes both return
+        // before their reset and setup.
         if (!spitted && myRagdoll.myAnimator.enabled)
         {
             if (Died || myRagdoll.Ragdolled)
