@@ -220,7 +220,7 @@ public class Menu : MonoBehaviour
         // The text object's name must contain an underscore followed by the action, e.g.
         // "Key_Jump"; a name with no underscore makes nameSplit[1] throw. Unknown actions leave
         // all bindings unchanged.
-        string[] nameSplit = keyName.Split(char.Parse("_"));
+        string[] nameSplit = keyName.Split('_');
 
         switch (nameSplit[1])
         {
@@ -265,7 +265,7 @@ public class Menu : MonoBehaviour
         {
             // Option text must be "WIDTHxHEIGHT", e.g. "1920x1080" gives 1920 and 1080; the
             // current fullscreen state is kept.
-            string[] resolutionStr = components.resolution.options[index].text.Split(char.Parse("x"));
+            string[] resolutionStr = components.resolution.options[index].text.Split('x');
             Screen.SetResolution(Int32.Parse(resolutionStr[0]), Int32.Parse(resolutionStr[1]), Screen.fullScreen);
         }
     }

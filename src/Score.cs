@@ -144,17 +144,17 @@ public class Score : MonoBehaviour
 						if(shown == Level.instance.firstStarReq)
 						{
 							receivedStars = 1;
-							GameMenuComponents.instance.firstStar.GetComponent<Animator>().enabled = true;
+							GameMenuComponents.instance.firstStar.enabled = true;
 						}
 						else if(shown == Level.instance.secondStarReq)
 						{
 							receivedStars = 2;
-							GameMenuComponents.instance.secondStar.GetComponent<Animator>().enabled = true;
+							GameMenuComponents.instance.secondStar.enabled = true;
 						}
 						else if(shown == Level.instance.thirdStarReq)
 						{
 							receivedStars = 3;
-							GameMenuComponents.instance.thirdStar.GetComponent<Animator>().enabled = true;
+							GameMenuComponents.instance.thirdStar.enabled = true;
 						}
 					}
 				}
@@ -294,7 +294,7 @@ public class Score : MonoBehaviour
 		// Capped at 100 and truncated to an int. For example, 20 left plus a limit of 5, out of 50
 		// initial objects, gives 50.
 		float objectAmount = Level.instance.objectsLeft + Level.instance.objectLimit;
-		float percentage = (objectAmount / (float)Level.instance.initialObjectAmount) * 100f;
+		float percentage = (objectAmount / Level.instance.initialObjectAmount) * 100f;
 
 		ObjectPoints = (int)Mathf.Min(percentage, 100.0f);
 	}

@@ -149,7 +149,7 @@ public class Zombie : NPCTarget
                 MyMovement.waypoints.Clear();
                 MyMovement.CurrentWaypoint = null;
                 if(!Died)
-                    MyMovement.waypoints.Add((Waypoint)ArcadeLevel.instance.zombieTarget);
+                    MyMovement.waypoints.Add(ArcadeLevel.instance.zombieTarget);
                 MyMovement.myAgent.enabled = true;
                 MyMovement.pauseAgent = false;
                 waitForRisingEdge = false;
@@ -236,7 +236,7 @@ public class Zombie : NPCTarget
             targetImage.NPC = this;
             catchFire.grantPoints = false;
             MyMovement.myAgent.stoppingDistance = 1.5f;
-            MyMovement.waypoints.Add((Waypoint)ArcadeLevel.instance.zombieTarget);
+            MyMovement.waypoints.Add(ArcadeLevel.instance.zombieTarget);
 
             MyMovement.myAnimator.enabled = false;
             MyMovement.myAgent.enabled = false;
@@ -252,7 +252,7 @@ public class Zombie : NPCTarget
             MyMovement.myAgent.stoppingDistance = 0.1f;
 
             Transform cp = ArcadeLevel.instance.climbPoints;
-            MyMovement.waypoints.Add(cp.GetChild(UnityEngine.Random.Range(0, cp.childCount)).GetComponent<Waypoint>());
+            MyMovement.waypoints.Add(cp.GetChild(Random.Range(0, cp.childCount)).GetComponent<Waypoint>());
 
             myRagdoll.Ragdolled = false;
 
