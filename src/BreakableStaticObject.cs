@@ -56,7 +56,7 @@ public class BreakableStaticObject : MonoBehaviour
     public void OnForcedDestroy()
     {
         Transform trans = transform;
-        var broken = Instantiate(brokenObject, trans.position, trans.rotation, trans.parent);
+        Instantiate(brokenObject, trans.position, trans.rotation, trans.parent);
         Destroy(gameObject);
     }
 }

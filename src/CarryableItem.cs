@@ -17,8 +17,7 @@ public class CarryableItem : ClickableObject
     public override void Start()
     {
         base.Start();
-        var a = new GameObject("Grab Point");
-        grabPoint = a.transform;
+        grabPoint = new GameObject("Grab Point").transform;
         grabPoint.parent = myTransform;
         myRigidbody = GetComponent<Rigidbody>();
     }

@@ -37,7 +37,6 @@ public class Explosion : MonoBehaviour{
         myTransform.rotation = Quaternion.Euler(0, 0, 0);
         Vector3 transform = myTransform.position;
         CollisionSoundManager.instance.PlaySound(explosionClip, transform);
-        Collider[] affectedColliders = Physics.OverlapSphere(transform, radius, layerMask);
         // Trigger colliders are included; colliders without a rigidbody are skipped.
         foreach(Collider collider in Physics.OverlapSphere(transform, radius, layerMask, QueryTriggerInteraction.Collide)){
             if (hashs.Contains(collider.GetHashCode())){

@@ -24,8 +24,6 @@ public class PassedOutNPC : NPC
         if (PickupManager.IsCarrying(root))
             return;
 
-        Transform hit = col.transform;
-
         if (root.CompareTag("Player"))
             return;
 

@@ -29,7 +29,7 @@ public class PointText : Text
 		base.OnEnable();
 
 		// Starting from 5, it reaches 200 after about 1.8 s and then fades out over about 1 s.
-		myTransform.localPosition = Vector3.zero + Vector3.up * (ArcadeLevel.instance != null ? 65f : 5f);
+		myTransform.localPosition = Vector3.up * (ArcadeLevel.instance != null ? 65f : 5f);
 		group.alpha = 1;
 	}
 

@@ -138,7 +138,6 @@ public class StartupManager : MonoBehaviour
         if(!resolutionFound)
         {
             string[] s2 = SettingsManager.resolutions[0].Split('x');
-            int[] values = new int[] {int.Parse(s2[0]), int.Parse(s2[1])};
             Screen.SetResolution(int.Parse(s2[0]), int.Parse(s2[1]), Screen.fullScreen);
         }
 

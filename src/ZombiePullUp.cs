@@ -22,8 +22,7 @@ public class ZombiePullUp : MonoBehaviour
     /// </summary>
     public void OnTriggerEnter(Collider collider)
     {
-        Transform t = collider.transform;
-        if (t.tag != "Hahmo")
+        if (collider.transform.tag != "Hahmo")
         {
             return;
         }
@@ -60,7 +59,7 @@ public class ZombiePullUp : MonoBehaviour
     IEnumerator FinishClimbingBigger(Zombie zombie)
     {
         // Type 4 finishes a second later.
-        yield return new WaitForSeconds(1); ;
+        yield return new WaitForSeconds(1);
         zombie.FinishClimbing();
     }
 
