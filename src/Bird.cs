@@ -20,7 +20,7 @@ public class Bird : MonoBehaviour{
 	/// </summary>
 	public void OnCollisionEnter(Collision col){
 		transform.parent = null;
-		Steam.instance.UnlockAchievement(achievementID == 4 ? Steam.Achievement.BirdDeath : Steam.Achievement.PigeonDeath);
+		Steam.instance.UnlockAchievement(achievementID == (int)Steam.Achievement.BirdDeath ? Steam.Achievement.BirdDeath : Steam.Achievement.PigeonDeath);
 		myAnimator.enabled = false;
 		if(myAudioSource != null){
 			myAudioSource.enabled = false;

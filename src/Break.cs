@@ -26,7 +26,7 @@ public class Break : MonoBehaviour{
 		}
 		destroyed = true;
 		if(points != 0){
-			PointTextManager.instance.DispatchText(points, 1);
+			PointTextManager.instance.DispatchText(points, PointTextManager.MORALITY_POITNS);
 		}
 		if(destroyedVersion){
 			// With a null parent the pieces go to the scene root.

@@ -7,7 +7,7 @@ public class Enable : MonoBehaviour{
 	public bool clearParent; //should object that disributes to be set to null?
 
 	public virtual void CallEnable(){
-		PointTextManager.instance.DispatchText(points, 1);
+		PointTextManager.instance.DispatchText(points, PointTextManager.MORALITY_POITNS);
 		toEnable.SetActive(true);
 		if(clearParent){
 			Transform transform = toEnable.transform;

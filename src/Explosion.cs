@@ -34,7 +34,7 @@ public class Explosion : MonoBehaviour{
             myTransform = this.transform;
         }
         // Rotation is reset to identity whatever the spawn orientation.
-        myTransform.rotation = Quaternion.Euler(0, 0, 0);
+        myTransform.rotation = Quaternion.identity;
         Vector3 transform = myTransform.position;
         CollisionSoundManager.instance.PlaySound(explosionClip, transform);
         // Trigger colliders are included; colliders without a rigidbody are skipped.

@@ -7,7 +7,7 @@ public class Incendiary : MonoBehaviour{
     public ParticleSystem particles;
 
     private void OnEnable(){
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
         
         // After 15 seconds emission stops; the object is destroyed only once existing particles
         // have died out.

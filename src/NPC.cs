@@ -80,7 +80,7 @@ public abstract class NPC : MonoBehaviour
         ResetLayer();
 
         if (grantPoints)
-            PointTextManager.instance.DispatchText(rewardOnDeath, 1);
+            PointTextManager.instance.DispatchText(rewardOnDeath, PointTextManager.MORALITY_POITNS);
 
         return true;
     }

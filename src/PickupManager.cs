@@ -46,12 +46,12 @@ public class PickupManager : MonoBehaviour
         {
             Vector3 closestPos = carriedItem.myRigidbody.ClosestPointOnBounds(Player.Transform.position);
             // Beyond 3 units from the player the item is dropped.
-            if (Vector3.Distance(closestPos, Player.Transform.position) < 3)
+            if (Vector3.Distance(closestPos, Player.Transform.position) < SettingsManager.CARRY_DISTANCE_LIMIT)
             {
                 Vector3 carryPos = PlayerHand.ray.GetPoint(2);
                 Vector3 moveToCarrier = carryPos - carriedItem.GrabPosition();
                 // Velocity is ten times the gap, so 0.5 units away moves at 5 units per second.
-                carriedItem.myRigidbody.velocity = moveToCarrier * 10.0f;
+                carriedItem.myRigidbody.velocity = moveToCarrier * SettingsManager.CARRY_SMOOTHING;
             }
             else DropObject();
         }
@@ -133,7 +133,7 @@ public class PickupManager : MonoBehaviour
         }
 
         // Walk speed is always reset to 12, carrying or not.
-        PlayerMovement.walkSpeed = 12;
+        PlayerMovement.walkSpeed = SettingsManager.WALK_FORCE;
     }
 
     public static bool CanPickup()

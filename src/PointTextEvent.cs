@@ -16,8 +16,8 @@ public struct PointTextEvent
 	public PointTextEvent(int key)
 	{
 		Key = key;
-		// Only key 1 (morality) counts toward the combo.
-		moralityPoints = key == 1;
+		// Only the morality key counts toward the combo.
+		moralityPoints = key == PointTextManager.MORALITY_POITNS;
 		PlaySound = false;
 		Points = 0;
 		comboKill = 0;
@@ -28,7 +28,7 @@ public struct PointTextEvent
 		Points = points;
 		Key = key;
 		PlaySound = playSound;
-		moralityPoints = key == 1;
+		moralityPoints = key == PointTextManager.MORALITY_POITNS;
 		comboKill = 0;
 	}
 

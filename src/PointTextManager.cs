@@ -67,7 +67,7 @@ public class PointTextManager : MonoBehaviour
 			// Works on a struct copy. Clear below only takes effect through the write-back into
 			// events[i].
 			PointTextEvent ev = events[i];
-			if(i == 1)
+			if(i == MORALITY_POITNS)
 			{
 				// Three or more positive morality additions in one 0.75 s window unlock the triple
 				// achievement. Exactly two unlock the double.
@@ -84,7 +84,7 @@ public class PointTextManager : MonoBehaviour
 			if(ev.Points != 0)
 			{
 				// Outside arcade levels, each morality batch is also added to the end score here.
-				if(ArcadeLevel.instance == null && i == 1)
+				if(ArcadeLevel.instance == null && i == MORALITY_POITNS)
 				{
 					Score.MoralityPoints += ev.Points;
 				}

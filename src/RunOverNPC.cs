@@ -29,7 +29,7 @@ public class RunOverNPC : NPC
         ResetLayer();
 
         if (grantPoints)
-            PointTextManager.instance.DispatchText(rewardOnDeath, 1);
+            PointTextManager.instance.DispatchText(rewardOnDeath, PointTextManager.MORALITY_POITNS);
 
         failScript.Restart();
         return true;

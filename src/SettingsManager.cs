@@ -103,10 +103,6 @@ public class SettingsManager : MonoBehaviour
     public const float CAMERA_Y_STANDING = 0.7f;
     public const float CAMERA_Y_CROUCHING = 0.3f;
 
-    /// <summary>
-    /// PickupManager resets walk speed with the literal 12, and carries with literals 10 and 3.
-    /// Changing these constants does not change carrying.
-    /// </summary>
     public const float WALK_FORCE = 12f;
     public const float SPRINT_SPEED_MODIFIER = 1.8f;
     public const float JUMP_FORCE = 10.0f;

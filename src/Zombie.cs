@@ -351,7 +351,7 @@ public class Zombie : NPCTarget
         disableAudioSource = true;
         if (grantPoints && !spitted)
         {
-                PointTextManager.instance.DispatchText(rewardOnDeath, 0, false);
+                PointTextManager.instance.DispatchText(rewardOnDeath, PointTextManager.POINTS, false);
                 ArcadeLevel.instance.Money += rewardOnDeath;
         }
         if (myTargetImage != null)

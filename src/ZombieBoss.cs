@@ -204,7 +204,7 @@ public class ZombieBoss : Zombie
         disableAudioSource = true;
         if (grantPoints)
         {
-            PointTextManager.instance.DispatchText(rewardOnDeath, 0, false);
+            PointTextManager.instance.DispatchText(rewardOnDeath, PointTextManager.POINTS, false);
             ArcadeLevel.instance.Money += rewardOnDeath;
         }
         myTargetImage.FadeOut();
