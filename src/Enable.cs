@@ -10,12 +10,12 @@ public class Enable : MonoBehaviour{
 		PointTextManager.instance.DispatchText(points, PointTextManager.MORALITY_POITNS);
 		toEnable.SetActive(true);
 		if(clearParent){
-			Transform transform = toEnable.transform;
+			Transform enabledTransform = toEnable.transform;
 			// Reparenting changes localScale to keep world scale, so the original local scale is
 			// restored afterwards.
-			Vector3 localScale = transform.localScale;
-			toEnable.transform.parent = this.transform.parent;
-			transform.localScale = localScale; 
+			Vector3 localScale = enabledTransform.localScale;
+			toEnable.transform.parent = transform.parent;
+			enabledTransform.localScale = localScale; 
 		}
 		Destroy(gameObject);
 	}

@@ -38,10 +38,10 @@ public class EntityCollision : MonoBehaviour{
 		// Squared speeds are compared with threshold squared: threshold 15 gives 225, so speed 10
 		// with multiplier 3 gives 300 and breaks.
 		float relativeVelocity = collision.relativeVelocity.sqrMagnitude;
-		string toString = collision.transform.tag;
+		string otherTag = collision.transform.tag;
 		for(int i = 0; i < tagMultipliers.Length; i++){
 			CollisionTag tag = tagMultipliers[i];
-			if(tag.tag == toString){
+			if(tag.tag == otherTag){
 				float computedImpactVelocity = relativeVelocity * tag.multiplier;
 				if(PickupManager.IsCarrying(myGameObject)){
 					// A carried object only counts 20 percent of the impact.

@@ -16,7 +16,7 @@ public class Explosion : MonoBehaviour{
     /// <summary>
     /// Collider hash codes, so each collider is handled once per blast.
     /// </summary>
-    private HashSet<int> hashs;
+    private HashSet<int> colliderHashes;
     private ParticleSystem particles;
     private AudioSource audioSource;
     private bool destroy;
@@ -29,24 +29,24 @@ public class Explosion : MonoBehaviour{
     /// The blast runs every time the object is enabled.
     /// </summary>
     private void OnEnable(){
-        hashs = new HashSet<int>();
+        colliderHashes = new HashSet<int>();
         if(myTransform == null){
-            myTransform = this.transform;
+            myTransform = transform;
         }
         // Rotation is reset to identity whatever the spawn orientation.
         myTransform.rotation = Quaternion.identity;
-        Vector3 transform = myTransform.position;
-        CollisionSoundManager.instance.PlaySound(explosionClip, transform);
+        Vector3 position = myTransform.position;
+        CollisionSoundManager.instance.PlaySound(explosionClip, position);
         // Trigger colliders are included; colliders without a rigidbody are skipped.
-        foreach(Collider collider in Physics.OverlapSphere(transform, radius, layerMask, QueryTriggerInteraction.Collide)){
-            if (hashs.Contains(collider.GetHashCode())){
+        foreach(Collider collider in Physics.OverlapSphere(position, radius, layerMask, QueryTriggerInteraction.Collide)){
+            if (colliderHashes.Contains(collider.GetHashCode())){
                 continue;
             }
             Rigidbody rigidbody = collider.attachedRigidbody;
             if(rigidbody == null){
                 continue;
             }
-            hashs.Add(collider.GetHashCode());
+            colliderHashes.Add(collider.GetHashCode());
             GameObject collObj = rigidbody.gameObject;
             bool addForce = true;
             float addedForce = force;
@@ -78,7 +78,7 @@ public class Explosion : MonoBehaviour{
                     npc.previousExplosion = this;
                 }else if(collObjLayer == 26){ //breakable
                     // Force is applied here, so addForce is cleared to avoid applying it twice.
-                    rigidbody.AddExplosionForce(addedForce, transform, radius, lift, ForceMode.Impulse);
+                    rigidbody.AddExplosionForce(addedForce, position, radius, lift, ForceMode.Impulse);
                     addForce = false;
                     BreakableObject pointer = rigidbody.GetComponent<BreakableObject>();
                     // Checking broken makes Break run only once.
@@ -112,12 +112,12 @@ public class Explosion : MonoBehaviour{
                 }else if(collObj.CompareTag("Player")){
                     // Nearer hits cost more: with radius 30 and maxPlayerDamage 100, a hit 3 units
                     // away costs 90, one 15 units away 50, and one 24 or more units away 20.
-                    float distance = (1 - Vector3.Distance(transform, Player.Transform.position) / radius) * maxPlayerDamage;
+                    float distance = (1 - Vector3.Distance(position, Player.Transform.position) / radius) * maxPlayerDamage;
                     Player.Health -= Mathf.Max(distance, 20);
                     continue;
                 }
             if(addForce){
-                rigidbody.AddExplosionForce(addedForce, transform, radius, lift, ForceMode.Impulse);
+                rigidbody.AddExplosionForce(addedForce, position, radius, lift, ForceMode.Impulse);
             }
         }
         // Update then waits for the particles to finish before destroying the root.

@@ -52,15 +52,15 @@ public class Keybindings
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Binder = new KeybindingsBinder();
                 using FileStream saveFile = File.Open(fullPath, FileMode.Open);
-                Keybindings temp = (Keybindings)formatter.Deserialize(saveFile);
+                Keybindings loaded = (Keybindings)formatter.Deserialize(saveFile);
 
                 // A stored rotate of None falls back to Mouse1 so rotating always has a key.
-                if (temp.rotate == KeyCode.None)
-                    temp.rotate = KeyCode.Mouse1;
+                if (loaded.rotate == KeyCode.None)
+                    loaded.rotate = KeyCode.Mouse1;
 
                 saveFile.Close();
 
-                return temp;
+                return loaded;
             }
         }
         catch (Exception)

@@ -20,16 +20,16 @@ public class PassedOutNPC : NPC
         if (Died)
             return;
 
-        GameObject root = col.gameObject;
-        if (PickupManager.IsCarrying(root))
+        GameObject other = col.gameObject;
+        if (PickupManager.IsCarrying(other))
             return;
 
-        if (root.CompareTag("Player"))
+        if (other.CompareTag("Player"))
             return;
 
         // Any body tagged "Hahmo" kills on contact. Anything else must exceed killThreshold in
         // relative speed, compared squared to avoid a square root.
-        if (root.CompareTag("Hahmo") || col.relativeVelocity.sqrMagnitude > killThreshold * killThreshold)
+        if (other.CompareTag("Hahmo") || col.relativeVelocity.sqrMagnitude > killThreshold * killThreshold)
         {
             if (col.rigidbody != null)
                 col.rigidbody.velocity = Vector3.zero;

@@ -118,27 +118,27 @@ public class StartupManager : MonoBehaviour
         // so the mode is kept when nothing has been saved.
         Screen.fullScreen = SettingsManager.instance.fullscreen;
         bool resolutionFound = false;
-        int res = 0;
+        int index = 0;
         // Presets are "WIDTHxHEIGHT", e.g. "1920x1080" gives 1920 and 1080. A malformed entry
         // makes int.Parse throw.
-        foreach(string s in SettingsManager.resolutions)
+        foreach(string resolution in SettingsManager.resolutions)
         {
-            string[] s2 = s.Split('x');
-            int[] values = new int[] {int.Parse(s2[0]), int.Parse(s2[1])};
+            string[] size = resolution.Split('x');
+            int[] values = new int[] {int.Parse(size[0]), int.Parse(size[1])};
             if(Screen.currentResolution.width == values[0] && Screen.currentResolution.height == values[1]) // If system's resolution is found in the preset resolutions
             {
                 resolutionFound = true;
-                SettingsManager.instance.resolutionIndex = res;
+                SettingsManager.instance.resolutionIndex = index;
                 break;
             }
-            res++;
+            index++;
         }
         // If the desktop resolution is not a preset, the first preset is applied. resolutionIndex
         // keeps its previous value.
         if(!resolutionFound)
         {
-            string[] s2 = SettingsManager.resolutions[0].Split('x');
-            Screen.SetResolution(int.Parse(s2[0]), int.Parse(s2[1]), Screen.fullScreen);
+            string[] size = SettingsManager.resolutions[0].Split('x');
+            Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), Screen.fullScreen);
         }
 
         // Language settings

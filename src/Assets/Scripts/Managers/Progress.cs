@@ -152,12 +152,12 @@ namespace Assets.Scripts.Managers
                     try
                     {
                         // Fields are copied one by one because the current instance is kept.
-                        Progress temp = (Progress)formatter.Deserialize(saveFile);
-                        levelProgress = temp.levelProgress;
-                        levelStar = temp.levelStar;
-                        arcadeWaves = temp.arcadeWaves;
-                        arcadePoints = temp.arcadePoints;
-                        achievementProgress = temp.achievementProgress;
+                        Progress loaded = (Progress)formatter.Deserialize(saveFile);
+                        levelProgress = loaded.levelProgress;
+                        levelStar = loaded.levelStar;
+                        arcadeWaves = loaded.arcadeWaves;
+                        arcadePoints = loaded.arcadePoints;
+                        achievementProgress = loaded.achievementProgress;
 
                         Debug.Log("Successfully loaded progress.");
                     }
